@@ -1,4 +1,7 @@
 using System;
+using System.Data;
+using System.Data.OleDb;
+using System.IO;
 
 /// <summary>
 /// The library's one example: logs a caught exception, then its message as info and as debug, through one sink.
@@ -37,6 +40,43 @@ public class Program
                 CatchThatException.Infotext(args[message]);
                 CatchThatException.Debugtext(args[message]);
                 break;
+            case "access":
+                CatchThatException.LogAccess = args[1];
+                if (!File.Exists(args[1]))
+                {
+                    CreateTables(args[1]);
+                }
+                Console.WriteLine(CatchThatException.LogErrorMSAccess(caught));
+                CatchThatException.InfoAccess(args[message]);
+                CatchThatException.DebugAccess(args[message]);
+                break;
+        }
+    }
+
+    /// <summary>
+    /// Sets up the Microsoft Access database at the path: creates its tables from access.sql, one statement at a time.
+    /// </summary>
+    /// <param name="pMDB">path to the microsoft access database</param>
+    public static void CreateTables(string pMDB)
+    {
+        IDbConnection connection = new OleDbConnection("Provider=Microsoft.Jet.OLEDB.4.0; Data Source=" + pMDB);
+        IDbCommand command = new OleDbCommand();
+        command.Connection = connection;
+        connection.Open();
+        try
+        {
+            foreach (string statement in File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "access.sql")).Split(';'))
+            {
+                if (statement.Trim().Length > 0)
+                {
+                    command.CommandText = statement;
+                    command.ExecuteNonQuery();
+                }
+            }
+        }
+        finally
+        {
+            connection.Close();
         }
     }
 }
