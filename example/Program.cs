@@ -50,6 +50,10 @@ public class Program
                 CatchThatException.InfoAccess(args[message]);
                 CatchThatException.DebugAccess(args[message]);
                 break;
+            case "sql":
+                CatchThatException.SqlServer = args[1];
+                Console.WriteLine(CatchThatException.LogErrorMSSQL(caught));
+                break;
         }
     }
 
