@@ -15,7 +15,7 @@ public class Program
         CatchThatException.Debugon = true;
 
         string sink = args[0];
-        int message = 2;
+        int message = sink == "smtp" ? 5 : 2;
         Exception caught;
         try
         {
@@ -49,6 +49,15 @@ public class Program
                 Console.WriteLine(CatchThatException.LogErrorMSAccess(caught));
                 CatchThatException.InfoAccess(args[message]);
                 CatchThatException.DebugAccess(args[message]);
+                break;
+            case "smtp":
+                CatchThatException.Host = args[1];
+                CatchThatException.Port = int.Parse(args[2]);
+                CatchThatException.Fromadderss = args[3];
+                CatchThatException.Toaddress = args[4];
+                Console.WriteLine(CatchThatException.newLogSMTP(caught));
+                CatchThatException.InfoSMTP(args[message]);
+                CatchThatException.DebugSMTP(args[message]);
                 break;
             case "sql":
                 CatchThatException.SqlServer = args[1];
