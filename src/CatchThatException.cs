@@ -307,7 +307,7 @@ public class CatchThatException
     ///	-107 - is where there is a recipient that not correct
     ///	-108 - is a general smmtp error, 
     ///	-109 - is a cryptographic error, 
-    ///	-110 - is an argument error
+    ///	-110 - is an argument error, or a malformed address
     /// </returns>
     public static int newLogSMTP(System.Exception exSend)
     {
@@ -339,6 +339,10 @@ public class CatchThatException
             returnInt = -109;
         }
         catch (System.ArgumentException arge)
+        {
+            returnInt = -110;
+        }
+        catch (System.FormatException forme)
         {
             returnInt = -110;
         }
@@ -378,6 +382,7 @@ public class CatchThatException
         }
         catch (Exception)
         {
+            throw;
         }
     }
 
@@ -671,7 +676,13 @@ public class CatchThatException
     {
         if (Infoon)
         {
-            sendEmail(info);
+            try
+            {
+                sendEmail(info);
+            }
+            catch (Exception e)
+            {
+            }
         }
     }
     #endregion Information logging methods
@@ -716,7 +727,13 @@ public class CatchThatException
     {
         if (Debugon)
         {
-            sendEmail(debug);
+            try
+            {
+                sendEmail(debug);
+            }
+            catch (Exception e)
+            {
+            }
         }
     }
     #endregion Debug methods

@@ -54,4 +54,23 @@ public class SmtpTests
             Assert.Equal("step 1", Assert.Single(server.ReceivedEmail).MessageParts[0].BodyData);
         }
     }
+
+    [Fact]
+    public void AMailNotSentReturnsItsErrorNumber()
+    {
+        using (SimpleSmtpServer server = Start())
+        {
+            CatchThatException.Fromadderss = "not an address";
+            Assert.Equal(-110, CatchThatException.newLogSMTP(Thrown.Caught("disk full")));
+            Assert.Equal(0, server.ReceivedEmailCount);
+        }
+
+        // the server has stopped, and nothing listens on its port: info and debug ignore the failure
+        CatchThatException.Fromadderss = "app@example.com";
+        Assert.Equal(-108, CatchThatException.newLogSMTP(Thrown.Caught("disk full")));
+        CatchThatException.Infoon = true;
+        CatchThatException.Debugon = true;
+        CatchThatException.InfoSMTP("started");
+        CatchThatException.DebugSMTP("step 1");
+    }
 }
