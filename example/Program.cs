@@ -67,12 +67,19 @@ public class Program
     }
 
     /// <summary>
-    /// Sets up the Microsoft Access database at the path: creates its tables from access.sql, one statement at a time.
+    /// Creates the Microsoft Access database at the path, and its tables from access.sql, one statement at a time.
     /// </summary>
     /// <param name="pMDB">path to the microsoft access database</param>
     public static void CreateTables(string pMDB)
     {
         IDbConnection connection = new OleDbConnection("Provider=Microsoft.Jet.OLEDB.4.0; Data Source=" + pMDB);
+        if (OperatingSystem.IsWindows())
+        {
+            // Jet opens only a database that exists: ADOX creates the empty one (the stand-in's SQLite creates it on open)
+            dynamic catalog = Activator.CreateInstance(Type.GetTypeFromProgID("ADOX.Catalog"));
+            catalog.Create(connection.ConnectionString);
+            catalog.ActiveConnection.Close();
+        }
         IDbCommand command = new OleDbCommand();
         command.Connection = connection;
         connection.Open();
