@@ -316,7 +316,7 @@ public class CatchThatException
 
         try
         {
-            sendEmail(ExceptionString(exSend, 1));
+            sendEmail(emailHTML);
         }
         catch (System.Net.Sockets.SocketException Sockexc)
         {
