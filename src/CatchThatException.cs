@@ -541,11 +541,10 @@ public class CatchThatException
 
         // Open connection, execute update and close.
         int exceptionId = -1;
-        int result = 0;
         connection.Open();
         try
         {
-            result = command.ExecuteNonQuery();
+            command.ExecuteNonQuery();
 
             command.CommandText = "select @@identity";
             exceptionId = int.Parse(command.ExecuteScalar().ToString());
