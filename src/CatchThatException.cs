@@ -111,7 +111,7 @@ public class CatchThatException
     #endregion
     #endregion global fields
 
-    #region general fields
+    #region general methods
 
     /// <summary>
     /// Logs the exception to a Plain text file.
@@ -292,9 +292,9 @@ public class CatchThatException
         return result;
     }
 
-    #endregion general fields
+    #endregion general methods
 
-    #region SMTP log fields
+    #region SMTP log methods
 
     /// <summary>
     /// Logs the exception to an email
@@ -349,7 +349,7 @@ public class CatchThatException
 
         return returnInt;
     }
-    #endregion SMTP log fields
+    #endregion SMTP log methods
 
     #region SMTP private methods
 
