@@ -1,7 +1,7 @@
 // A stand-in for Microsoft SQL Server, which can't be had here. It listens on 127.0.0.1 and speaks just enough TDS
-// for System.Data.SqlClient 4.9.1 (pre-login without encryption, login, RPC calls; see ../shared/TDS.md). It runs no
-// SQL: it keeps each stored procedure call it receives, with each parameter's decoded value (datetime and nvarchar),
-// prints it, and answers that it is done. The real server runs src/sqlserver.sql instead.
+// (Microsoft's MS-TDS protocol) for System.Data.SqlClient 4.9.1: pre-login without encryption, login, RPC calls. It
+// runs no SQL: it keeps each stored procedure call it receives, with each parameter's decoded value (datetime and
+// nvarchar), prints it, and answers that it is done. The real server runs src/sqlserver.sql instead.
 //   dotnet run --project stubs/SqlServer -- PORT
 using System;
 using System.Collections.Generic;
