@@ -15,12 +15,12 @@ public class Program
         CatchThatException.Debugon = true;
 
         string sink = args[0];
-        int message = sink == "smtp" ? 5 : 2;
+        int messageIndex = sink == "smtp" ? 5 : 2;
         Exception caught;
         try
         {
-            Exception thrown = new Exception(args[message]);
-            for (int i = message + 1; i < args.Length; i++)
+            Exception thrown = new Exception(args[messageIndex]);
+            for (int i = messageIndex + 1; i < args.Length; i++)
             {
                 string[] pair = args[i].Split('=', 2);
                 thrown.Data[pair[0]] = pair[1];
@@ -37,8 +37,8 @@ public class Program
             case "text":
                 CatchThatException.LogPath = args[1];
                 Console.WriteLine(CatchThatException.LogErrorTxt(caught));
-                CatchThatException.Infotext(args[message]);
-                CatchThatException.Debugtext(args[message]);
+                CatchThatException.Infotext(args[messageIndex]);
+                CatchThatException.Debugtext(args[messageIndex]);
                 break;
             case "access":
                 CatchThatException.LogAccess = args[1];
@@ -47,8 +47,8 @@ public class Program
                     CreateTables(args[1]);
                 }
                 Console.WriteLine(CatchThatException.LogErrorMSAccess(caught));
-                CatchThatException.InfoAccess(args[message]);
-                CatchThatException.DebugAccess(args[message]);
+                CatchThatException.InfoAccess(args[messageIndex]);
+                CatchThatException.DebugAccess(args[messageIndex]);
                 break;
             case "smtp":
                 CatchThatException.Host = args[1];
@@ -56,8 +56,8 @@ public class Program
                 CatchThatException.Fromadderss = args[3];
                 CatchThatException.Toaddress = args[4];
                 Console.WriteLine(CatchThatException.newLogSMTP(caught));
-                CatchThatException.InfoSMTP(args[message]);
-                CatchThatException.DebugSMTP(args[message]);
+                CatchThatException.InfoSMTP(args[messageIndex]);
+                CatchThatException.DebugSMTP(args[messageIndex]);
                 break;
             case "sql":
                 CatchThatException.SqlServer = args[1];
